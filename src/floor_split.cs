@@ -31,8 +31,8 @@ public class floor_split : MonoBehaviour
     {
         if (beginSplit)
         {
-            newLeftFloorX = LeftFloor.transform.position.x - floorSpeed * 1f;
-            newRightFloorX = RightFloor.transform.position.x + floorSpeed * 1f;
+            newLeftFloorX = LeftFloor.transform.position.x - floorSpeed;
+            newRightFloorX = RightFloor.transform.position.x + floorSpeed;
             LeftFloor.transform.position = new Vector2(newLeftFloorX, floorY);
             RightFloor.transform.position = new Vector2(newRightFloorX, floorY);
         }
